@@ -13,6 +13,7 @@ namespace pocta
         /// </summary>
         public int mss = 1;
         public string tokenn = "YOUR_API_TOKEN";
+        public string server = "https://tracking-proxy.example/php_client1.php";
         #region Индексы значений из массива распаршонного нами
 
         /// <summary>
@@ -87,7 +88,7 @@ namespace pocta
             // Builds the request only; nothing is sent until getdata() is called. Null arguments
             // become empty query values, and each value is escaped so '&' or '=' in a password
             // cannot split the query.
-            request = WebRequest.Create("https://tracking-proxy.example/php_client1.php?" + "login=" + Uri.EscapeDataString(login ?? "") + "&passw=" + Uri.EscapeDataString(password ?? "") + "&code=" + Uri.EscapeDataString(trackcode ?? "") + "&ms1=" + mss + "&token=" + Uri.EscapeDataString(tokenn ?? "") + "&type=json");
+            request = WebRequest.Create(server + "?" + "login=" + Uri.EscapeDataString(login ?? "") + "&passw=" + Uri.EscapeDataString(password ?? "") + "&code=" + Uri.EscapeDataString(trackcode ?? "") + "&ms1=" + mss + "&token=" + Uri.EscapeDataString(tokenn ?? "") + "&type=json");
         }
 
         /// <summary>

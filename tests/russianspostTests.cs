@@ -1,4 +1,8 @@
 using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Newtonsoft.Json.Linq;
 using pocta;
 using Xunit;
@@ -34,5 +38,36 @@ public class russianspostTests
         p.connect("login", "password", "RA123456789RU");
         p.disconnect();
         Assert.Throws<InvalidOperationException>(() => p.getdata());
+    }
+
+    [Fact]
+    public void fetch_gets_and_parses_a_shipment_from_the_server()
+    {
+        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        int port = ((IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        using HttpListener server = TrackingProxy.Program.start("http://127.0.0.1:" + port + "/");
+        JObject data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "shipments.json")));
+        JToken account = data["account"];
+        JProperty shipment = ((JObject)data["shipments"]).Properties().First();
+        JToken s = shipment.Value;
+
+        russianspost p = new russianspost();
+        p.server = "http://127.0.0.1:" + port + "/php_client1.php";
+        p.tokenn = (string)account["token"];
+        p.connect((string)account["login"], (string)account["password"], shipment.Name);
+        String[] r = p.getdata(p.getdata());
+        p.disconnect();
+
+        Assert.Equal(shipment.Name, r[p.barcode]);
+        Assert.Equal((string)s["statys"], r[p.statys]);
+        Assert.Equal((string)s["poluk"]["index"], r[p.indexpoluk]);
+        Assert.Equal((string)s["poluk"]["name"], r[p.namepoluk]);
+        Assert.Equal((string)s["typeot"], r[p.typeot]);
+        Assert.Equal((string)s["massa"], r[p.massa]);
+        Assert.Equal((string)s["user"]["ot"], r[p.ot]);
+        Assert.Equal((string)s["user"]["do"], r[p.dod]);
+        Assert.True(JToken.DeepEquals(s["otsl"], JToken.Parse(r[8])));
     }
 }
