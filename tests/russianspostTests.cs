@@ -47,14 +47,15 @@ public class russianspostTests
         free.Start();
         int port = ((IPEndPoint)free.LocalEndpoint).Port;
         free.Stop();
-        using HttpListener server = TrackingProxy.Program.start("http://127.0.0.1:" + port + "/");
+        string prefix = "http://127.0.0.1:" + port + "/";
+        using HttpListener server = TrackingProxy.Program.start(prefix);
         JObject data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "shipments.json")));
         JToken account = data["account"];
         JProperty shipment = ((JObject)data["shipments"]).Properties().First();
         JToken s = shipment.Value;
 
         russianspost p = new russianspost();
-        p.server = "http://127.0.0.1:" + port + "/php_client1.php";
+        p.server = prefix + "php_client1.php";
         p.tokenn = (string)account["token"];
         p.connect((string)account["login"], (string)account["password"], shipment.Name);
         String[] r = p.getdata(p.getdata());
