@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace pocta
@@ -73,7 +72,7 @@ namespace pocta
 
         #endregion
 
-        private System.Net.WebRequest request;
+        private WebRequest request;
 
         #region Методы по получению данных
 
