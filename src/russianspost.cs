@@ -150,17 +150,17 @@ namespace pocta
             String[] getting = new string[9];
 
             /// Устанавливаем различные значения в массив через индексы от общепринятых до внутренних строковых элементов
-            getting[0] = rss["barcode"].ToString();
-            getting[1] = rss["statys"].ToString();
+            getting[barcode] = rss["barcode"].ToString();
+            getting[statys] = rss["statys"].ToString();
             // Missing keys give null from the indexer, so ToString() throws
             // NullReferenceException; the reply must contain every key, including the nested poluk
             // and user objects.
-            getting[2] = rss["poluk"]["index"].ToString();
-            getting[3] = rss["poluk"]["name"].ToString();
-            getting[4] = rss["typeot"].ToString();
-            getting[5] = rss["massa"].ToString();
-            getting[6] = rss["user"]["ot"].ToString();
-            getting[7] = rss["user"]["do"].ToString();
+            getting[indexpoluk] = rss["poluk"]["index"].ToString();
+            getting[namepoluk] = rss["poluk"]["name"].ToString();
+            getting[typeot] = rss["typeot"].ToString();
+            getting[massa] = rss["massa"].ToString();
+            getting[ot] = rss["user"]["ot"].ToString();
+            getting[dod] = rss["user"]["do"].ToString();
             // Slot 8 holds the history as raw JSON text and has no matching index property; the
             // properties above cover slots 0 to 7 only.
             getting[8] = rss["otsl"].ToString();
