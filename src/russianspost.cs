@@ -144,26 +144,26 @@ namespace pocta
         public String[] getdata(String text) {
 
             /// Распарсинг JSON данных - Разбиваем на объекты
-            JObject rss = JObject.Parse(text);
+            JObject json = JObject.Parse(text);
 
             /// Инициализация 'ответного' массива
             String[] getting = new string[9];
 
             /// Устанавливаем различные значения в массив через индексы от общепринятых до внутренних строковых элементов
-            getting[barcode] = rss["barcode"].ToString();
-            getting[statys] = rss["statys"].ToString();
+            getting[barcode] = json["barcode"].ToString();
+            getting[statys] = json["statys"].ToString();
             // Missing keys give null from the indexer, so ToString() throws
             // NullReferenceException; the reply must contain every key, including the nested poluk
             // and user objects.
-            getting[indexpoluk] = rss["poluk"]["index"].ToString();
-            getting[namepoluk] = rss["poluk"]["name"].ToString();
-            getting[typeot] = rss["typeot"].ToString();
-            getting[massa] = rss["massa"].ToString();
-            getting[ot] = rss["user"]["ot"].ToString();
-            getting[dod] = rss["user"]["do"].ToString();
+            getting[indexpoluk] = json["poluk"]["index"].ToString();
+            getting[namepoluk] = json["poluk"]["name"].ToString();
+            getting[typeot] = json["typeot"].ToString();
+            getting[massa] = json["massa"].ToString();
+            getting[ot] = json["user"]["ot"].ToString();
+            getting[dod] = json["user"]["do"].ToString();
             // Slot 8 holds the history as raw JSON text and has no matching index property; the
             // properties above cover slots 0 to 7 only.
-            getting[8] = rss["otsl"].ToString();
+            getting[8] = json["otsl"].ToString();
 
 
             /// Возвращаем массив
