@@ -87,7 +87,7 @@ namespace pocta
             // Builds the request only; nothing is sent until getdata() is called. Null arguments
             // become empty query values, and each value is escaped so '&' or '=' in a password
             // cannot split the query.
-            request = WebRequest.Create(server + "?" + "login=" + Uri.EscapeDataString(login ?? "") + "&passw=" + Uri.EscapeDataString(password ?? "") + "&code=" + Uri.EscapeDataString(trackcode ?? "") + "&ms1=" + mss + "&token=" + Uri.EscapeDataString(tokenn ?? "") + "&type=json");
+            request = WebRequest.Create(server + "?login=" + Uri.EscapeDataString(login ?? "") + "&passw=" + Uri.EscapeDataString(password ?? "") + "&code=" + Uri.EscapeDataString(trackcode ?? "") + "&ms1=" + mss + "&token=" + Uri.EscapeDataString(tokenn ?? "") + "&type=json");
         }
 
         /// <summary>
